@@ -127,21 +127,25 @@ public static class Host
     {
         Console.WriteLine("Scene: " + Application.loadedLevelName + ", timeScale " + Time.timeScale + ", volume " + AudioListener.volume);
         Console.WriteLine("PlayerPrefs: " + string.Join(", ", Engine.Prefs.Select(p => p.Key + "=" + p.Value)));
-        foreach (GameObject o in Engine.Objects.Where(o => o.activeInHierarchy))
-        {
-            string line = o.name;
-            for (Transform t = o.transform.parent; t != null; t = t.parent)
-                line = "  " + line;
-            Text text = o.GetComponent<Text>();
-            if (text)
-                line += " \"" + text.text + "\"" + (text.color.Equals(default(Color)) ? "" : " " + text.color);
-            Button button = o.GetComponent<Button>();
-            if (button)
-                line += button.interactable ? " [button]" : " [button, locked]";
-            Image image = o.GetComponent<Image>();
-            if (image)
-                line += image.enabled ? " [image]" : " [image hidden]";
-            Console.WriteLine("  " + line);
-        }
+        foreach (GameObject o in Engine.Objects.Where(o => o.activeInHierarchy && o.transform.parent == null))
+            Show(o.transform, "  ");
+    }
+
+    static void Show(Transform t, string indent)
+    {
+        string line = indent + t.name;
+        Text text = t.GetComponent<Text>();
+        if (text)
+            line += " \"" + text.text + "\"" + (text.color.Equals(default(Color)) ? "" : " " + text.color);
+        Button button = t.GetComponent<Button>();
+        if (button)
+            line += button.interactable ? " [button]" : " [button, locked]";
+        Image image = t.GetComponent<Image>();
+        if (image)
+            line += image.enabled ? " [image]" : " [image hidden]";
+        Console.WriteLine(line);
+        for (int i = 0; i < t.childCount; i++)
+            if (t.GetChild(i).gameObject.activeInHierarchy)
+                Show(t.GetChild(i), indent + "  ");
     }
 }

@@ -22,8 +22,8 @@ public class LevelSelection : MonoBehaviour
             description.text = tasks[unlockLevelNum].ToString();
         }
         // Enables buttons 0 through UnlockedLevel inclusive and hides each one's lock image (child
-        // 1). UnlockedLevel 2 opens three buttons.
-        for (int i = 0; i <= unlockLevelNum; i++)
+        // 1). UnlockedLevel 2 opens three buttons; once the last level is won, all of them.
+        for (int i = 0; i <= unlockLevelNum && i < levels.GetChild(0).childCount; i++)
         {
             levels.GetChild(0).GetChild(i).GetComponent<Button>().interactable = true;
             levels.GetChild(0).GetChild(i).GetChild(1).GetComponent<Image>().enabled = false;         

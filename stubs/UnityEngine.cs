@@ -20,6 +20,8 @@ namespace UnityEngine
     {
         /// <summary>Real seconds that one frame advances.</summary>
         public const float Step = 0.02f;
+        // Waits end within this much of their time, so that float steps don't add a frame.
+        const float Epsilon = 0.0001f;
         public static bool Quit { get; internal set; }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -103,13 +105,13 @@ namespace UnityEngine
                     continue;
                 if (!r.owner || !r.owner.gameObject.activeInHierarchy)
                     routines.Remove(r);
-                else if ((r.op == null || r.op.isDone) && (r.wait -= Time.deltaTime) <= 0)
+                else if ((r.op == null || r.op.isDone) && (r.wait -= Time.deltaTime) <= Epsilon)
                     Advance(r);
             }
             foreach (Pending p in invokes.ToArray())
                 if (!p.owner)
                     invokes.Remove(p);
-                else if ((p.left -= Time.deltaTime) <= 0)
+                else if ((p.left -= Time.deltaTime) <= Epsilon)
                 {
                     invokes.Remove(p);
                     Send(p.owner, p.method);
@@ -415,6 +417,7 @@ namespace UnityEngine
         public Quaternion rotation;
 
         public Transform parent { get; private set; }
+        public int childCount => children.Count;
 
         public void SetParent(Transform p)
         {

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -72,7 +73,7 @@ public class MenuTests : GameTest
         Assert.Contains("AudioSource Menu plays", Log);
         Assert.True(Active("Loading"));
         Assert.Contains("FB interstitial shown", Log);
-        Do("wait 1.55");
+        Do("wait 1.5");
         Assert.EndsWith("%", Text("LoadingText"));
         Do("wait 0.1");
         Assert.Equal("LevelSelection", Scene);
@@ -110,7 +111,7 @@ public class MenuTests : GameTest
     [Theory]
     [InlineData(0)]
     [InlineData(3)]
-    [InlineData(9)]
+    [InlineData(10)]
     public void LevelSelectionOpensTheUnlockedLevels(int unlocked)
     {
         PlayerPrefs.SetInt("UnlockedLevel", unlocked);
@@ -172,13 +173,12 @@ public class MenuTests : GameTest
         Engine.Load(scene);
         Do("wait 0.1", "click Level1", "click " + button, "wait " + delay);
         Text loadingText = Find("LoadingText").GetComponent<Text>();
-        List<string> shown = new List<string>();
+        List<string> shown = new List<string> { loadingText.text };
         while (Scene == scene)
         {
             Engine.Frame();
-            if (shown.Count == 0 || shown[shown.Count - 1] != loadingText.text)
-                shown.Add(loadingText.text);
+            shown.Add(loadingText.text);
         }
-        Assert.Equal(new[] { "0%", "33%", "67%", "100%" }, shown.GetRange(shown.Count - 4, 4));
+        Assert.Equal(new[] { "0%", "33%", "67%", "100%" }, shown.Distinct());
     }
 }
