@@ -103,7 +103,7 @@ namespace UnityEngine
             {
                 if (!routines.Contains(r))
                     continue;
-                if (!r.owner || !r.owner.gameObject.activeInHierarchy)
+                if (!r.owner)
                     routines.Remove(r);
                 else if ((r.op == null || r.op.isDone) && (r.wait -= Time.deltaTime) <= Epsilon)
                     Advance(r);
