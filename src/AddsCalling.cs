@@ -153,12 +153,12 @@ public class AddsCalling : MonoBehaviour
 
     public static void BannerAds()
     {
-        AdmobScript.BannerTR();
-        AdViewTest.instance.ShowBannerTop();
-        UnityAdsHelper.ShowBannerAd();
         AdmobScript.Hidee();
         AdViewTest.instance.Hidee();
         UnityAdsHelper.Hidee();
+        AdmobScript.BannerTR();
+        AdViewTest.instance.ShowBannerTop();
+        UnityAdsHelper.ShowBannerAd();
 
 
     }

@@ -184,7 +184,7 @@ public class AdmobScript : MonoBehaviour
     {
 
         // A stored flag of 1 means a banner was shown and not yet hidden, so the old banner is
-        // hidden before a new one replaces the static bannerView reference.
+        // hidden and destroyed before a new one replaces the static bannerView reference.
         if (PlayerPrefs.GetInt("PAK") == 1)
         {
             Hidee();
@@ -263,6 +263,7 @@ public class AdmobScript : MonoBehaviour
         if (PlayerPrefs.GetInt("PAK") == 1)
         {
                     bannerView.Hide();
+                    bannerView.Destroy();
             PlayerPrefs.SetInt("PAK", 0);
         }
     }
@@ -288,7 +289,7 @@ public class AdmobScript : MonoBehaviour
     }
     public void RequestRewardBasedVideo()
     {
-        string Id = AddIds.AdmobInterstitialId;
+        string Id = AddIds.AdmobRewardedId;
         reward.LoadAd(createAdRequest(), Id);
     }
 

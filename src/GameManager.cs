@@ -282,16 +282,16 @@ public class GameManager : MonoBehaviour
         }
           
 
-        // For Timer 75.4 this gives "1" and "15". Seconds are rounded and not padded, so 65 shows
-        // "1:5" and 59.6 shows "0:60".
+        // For Timer 75.4 this gives "1" and "15". Seconds are truncated like the minutes and padded,
+        // so 65 shows "1:05" and 59.6 shows "0:59".
         string minutes = ((int)Timer / 60).ToString();
-        string seconds = (Timer % 60).ToString("f0");
+        string seconds = ((int)Timer % 60).ToString("00");
 
         // Fires once per expiry: Gameover is cleared here and stays false until extra time is
         // granted.
         if (Timer <= 0 && Gameover)
         {
-            timertxt.text = "0:0";
+            timertxt.text = "0:00";
             Timer = 0;
             GameOver();
             // Mutes all audio. Resume, ExtraTimeYes and Loading set the volume back to 1.
@@ -446,7 +446,11 @@ public class GameManager : MonoBehaviour
             if (PlayerPrefs.GetInt("CurentLevel") < 9)
             {
                 PlayerPrefs.SetInt("CurentLevel", PlayerPrefs.GetInt("CurentLevel") + 1);
-                PlayerPrefs.SetInt("UnlockedLevel", PlayerPrefs.GetInt("UnlockedLevel") + 1);
+                // As on a win, only skipping the highest unlocked level unlocks the next.
+                if (PlayerPrefs.GetInt("CurentLevel") > PlayerPrefs.GetInt("UnlockedLevel"))
+                {
+                    PlayerPrefs.SetInt("UnlockedLevel", PlayerPrefs.GetInt("UnlockedLevel") + 1);
+                }
             }
             Time.timeScale = 1;
             loading.gameObject.SetActive(true);

@@ -1,7 +1,8 @@
 // Stand-ins for the ad networks' SDKs (Google Mobile Ads, Chartboost, AppLovin, ironSource, the
 // scene scripts of Facebook Audience Network, Unity Ads' helper) and the Google Analytics v4
 // plug-in. They are services, not rebuilt: each logs what it is asked to do. An ad becomes ready
-// only when it is loaded while the network is reachable, and showing it uses it up.
+// only when it is loaded while the network is reachable (for AdMob, from an ad unit of its own
+// format), and showing it uses it up.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,6 +21,21 @@ internal static class Ad
             Ready.Remove(ad ?? what);
         Debug.Log(what + (Online ? " loaded" : " failed to load: no network"));
         return Online;
+    }
+
+    /// <summary>The format each ad unit was first used for; a unit serves that format alone.</summary>
+    static readonly Dictionary<string, string> units = new Dictionary<string, string>();
+
+    /// <summary>Loads the ad as Load does, or fails it when the unit serves another format.</summary>
+    internal static bool Load(string what, object ad, string unit)
+    {
+        if (!units.TryAdd(unit, what) && units[unit] != what)
+        {
+            Ready.Remove(ad);
+            Debug.Log(what + " failed to load: ad unit " + unit + " is for " + units[unit]);
+            return false;
+        }
+        return Load(what, ad);
     }
 
     internal static bool Show(string what, object ad = null)
@@ -99,6 +115,11 @@ namespace GoogleMobileAds.Api
         {
             Debug.Log("AdMob banner at " + position + " hidden");
         }
+
+        public void Destroy()
+        {
+            Debug.Log("AdMob banner at " + position + " destroyed");
+        }
     }
 
     public class InterstitialAd
@@ -106,14 +127,19 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
-        public InterstitialAd(string adUnitId) { }
+        readonly string unit;
+
+        public InterstitialAd(string adUnitId)
+        {
+            unit = adUnitId;
+        }
 
         /// <summary>The result and its event arrive at the next frame, as the SDK's callbacks do.</summary>
         public void LoadAd(AdRequest request)
         {
             Engine.later.Add(() =>
             {
-                if (Ad.Load("AdMob interstitial", this))
+                if (Ad.Load("AdMob interstitial", this, unit))
                     OnAdLoaded?.Invoke(this, EventArgs.Empty);
                 else
                     OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "Network Error" });
@@ -143,7 +169,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            Ad.Load("AdMob rewarded video", this);
+            Ad.Load("AdMob rewarded video", this, adUnitId);
         }
 
         public bool IsLoaded()

@@ -151,11 +151,12 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void BannerAdsShowsThenHidesTheThreeBanners()
+    public void BannerAdsHidesTheBannersBeforeThenShowsTheThree()
     {
         Open("Test");
+        Do("send AddsCalling BannerAds");
         string log = After("send AddsCalling BannerAds");
-        string[] lines = { "AdMob banner (Banner) shown at TopRight", "FB banner at top", "Unity banner shown", "AdMob banner at TopRight hidden", "FB banner hidden", "Unity banner hidden" };
+        string[] lines = { "AdMob banner at TopRight hidden", "FB banner hidden", "Unity banner hidden", "AdMob banner (Banner) shown at TopRight", "FB banner at top", "Unity banner shown" };
         Assert.Equal(lines, lines.OrderBy(l => log.IndexOf(l)).Where(l => log.Contains(l)));
     }
 

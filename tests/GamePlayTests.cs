@@ -41,7 +41,7 @@ public class GamePlayTests : GameTest
         {
             Assert.True(Active(cutscene));
             Assert.Contains("PlayableDirector " + cutscene + " plays " + cutscene, Log);
-            Assert.Equal((60 + 10 * level) / 60 + ":" + level * 10 % 60, Text("timertxt"));
+            Assert.Equal((60 + 10 * level) / 60 + ":" + (level * 10 % 60).ToString("00"), Text("timertxt"));
         }
         else
         {
@@ -55,7 +55,7 @@ public class GamePlayTests : GameTest
     {
         Play(0);
         Do("wait 3");
-        Assert.Equal("1:0", Text("timertxt"));
+        Assert.Equal("1:00", Text("timertxt"));
         Do("wait 10");
         Assert.Equal("0:50", Text("timertxt"));
         Do("wait 39.5");
@@ -64,7 +64,7 @@ public class GamePlayTests : GameTest
         Assert.Equal(Color.red, Find("timertxt").GetComponent<Text>().color);
         while (!Active("FailedPanel"))
             Engine.Frame();
-        Assert.Equal("0:0", Text("timertxt"));
+        Assert.Equal("0:00", Text("timertxt"));
         Assert.Equal(0.001f, Time.timeScale);
         Assert.Equal(0, AudioListener.volume);
         Assert.Contains("FB interstitial shown", Log);
@@ -288,7 +288,7 @@ public class GamePlayTests : GameTest
         Do("wait 0.15");
         Assert.False(Active("TimeLine1"));
         Do("wait 1");
-        Assert.Equal("0:59", Text("timertxt"));
+        Assert.Equal("0:58", Text("timertxt"));
     }
 
     [Fact]
