@@ -59,7 +59,7 @@ public class AddsCalling : MonoBehaviour
     public static void LevelFailed()
     {
 
-        Play(); ;
+        Play();
 
     }
 

@@ -84,9 +84,8 @@ public class AdmobScript : MonoBehaviour
     public static void InitBannerTopLeft()
     {
 
-        string Id = AddIds.AdmobBannerId;
         bannerView = new BannerView(
-            Id, AdSize.SmartBanner,
+            AddIds.AdmobBannerId, AdSize.SmartBanner,
               AdPosition.TopLeft);
 
         AdRequest request = new AdRequest.Builder().Build();
@@ -103,9 +102,8 @@ public class AdmobScript : MonoBehaviour
     public static void InitBannerTopRight()
     {
 
-        string Id = AddIds.AdmobBannerId;
         bannerView = new BannerView(
-            Id, AdSize.Banner,
+            AddIds.AdmobBannerId, AdSize.Banner,
               AdPosition.TopRight);
 
         AdRequest request = new AdRequest.Builder().Build();
@@ -119,9 +117,8 @@ public class AdmobScript : MonoBehaviour
     public static void InitBannerTopCenter()
     {
 
-        string Id = AddIds.AdmobBannerId;
         bannerView = new BannerView(
-            Id, AdSize.SmartBanner,
+            AddIds.AdmobBannerId, AdSize.SmartBanner,
               AdPosition.Top);
 
         AdRequest request = new AdRequest.Builder().Build();
@@ -135,9 +132,8 @@ public class AdmobScript : MonoBehaviour
     public static void InitBannerBottomLeft()
     {
 
-        string Id = AddIds.AdmobBannerId;
         bannerView = new BannerView(
-            Id, AdSize.SmartBanner,
+            AddIds.AdmobBannerId, AdSize.SmartBanner,
               AdPosition.BottomLeft);
 
         AdRequest request = new AdRequest.Builder().Build();
@@ -151,9 +147,8 @@ public class AdmobScript : MonoBehaviour
     public static void InitBannerBottomRight()
     {
 
-        string Id = AddIds.AdmobBannerId;
         bannerView = new BannerView(
-            Id, AdSize.SmartBanner,
+            AddIds.AdmobBannerId, AdSize.SmartBanner,
               AdPosition.BottomRight);
 
         AdRequest request = new AdRequest.Builder().Build();
@@ -167,9 +162,8 @@ public class AdmobScript : MonoBehaviour
     public static void InitBannerBottomCenter()
     {
 
-        string Id = AddIds.AdmobBannerId;
         bannerView = new BannerView(
-            Id, AdSize.SmartBanner,
+            AddIds.AdmobBannerId, AdSize.SmartBanner,
               AdPosition.Bottom);
 
         AdRequest request = new AdRequest.Builder().Build();
@@ -270,10 +264,9 @@ public class AdmobScript : MonoBehaviour
 
     public void RequestInterstitial()
     {
-            string Id = AddIds.AdmobInterstitialId;
             // Each call builds a fresh InterstitialAd, since a shown one is not reused; the static
             // field then points only at the newest instance.
-            interstitial = new InterstitialAd(Id);
+            interstitial = new InterstitialAd(AddIds.AdmobInterstitialId);
 
             AdRequest request = new AdRequest.Builder().Build();
 
@@ -289,8 +282,7 @@ public class AdmobScript : MonoBehaviour
     }
     public void RequestRewardBasedVideo()
     {
-        string Id = AddIds.AdmobRewardedId;
-        reward.LoadAd(createAdRequest(), Id);
+        reward.LoadAd(createAdRequest(), AddIds.AdmobRewardedId);
     }
 
     public static void ShowRewardBasedVideo()

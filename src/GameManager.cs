@@ -304,8 +304,7 @@ public class GameManager : MonoBehaviour
             // Under 10 seconds the text turns red and stays red for the rest of the scene.
             if (Timer < 10)
             {
-                Text Reddy = timertxt.GetComponent<Text>();
-                Reddy.color = Color.red;
+                timertxt.color = Color.red;
             }
             timertxt.text = minutes + ":" + seconds;
         }

@@ -19,7 +19,7 @@ public class LevelSelection : MonoBehaviour
         // otherwise it waits for PlayLevel.
         if (unlockLevelNum == 0)
         {
-            description.text = tasks[unlockLevelNum].ToString();
+            description.text = tasks[unlockLevelNum];
         }
         // Enables buttons 0 through UnlockedLevel inclusive and hides each one's lock image (child
         // 1). UnlockedLevel 2 opens three buttons; once the last level is won, all of them.
@@ -42,7 +42,7 @@ public class LevelSelection : MonoBehaviour
     public void PlayLevel(int lvl)
     {
         PlayerPrefs.SetInt("CurentLevel", lvl);
-        description.text = tasks[lvl].ToString();
+        description.text = tasks[lvl];
         PlayBtn.gameObject.SetActive(true);
         // Writes the choice to disk so the GamePlay scene reads it in Awake.
         PlayerPrefs.Save();

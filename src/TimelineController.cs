@@ -27,8 +27,7 @@ public class TimelineController : MonoBehaviour
     public void PlayThisTimeline(PlayableDirector playable)
     {
 
-        TimelineAsset _copiedTimeline = OverideThisTimeline;    
-        playable.Play(_copiedTimeline);
+        playable.Play(OverideThisTimeline);
         playableDirector = playable;
         if (SkipButton)
         {
