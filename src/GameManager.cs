@@ -57,7 +57,7 @@ public class GameManager : MonoBehaviour
     /// True while the timeout has not fired yet. Update clears it after calling GameOver once, and
     /// ExtraTimeYes sets it again.
     /// </summary>
-    bool Gameover = true;
+    bool TimeoutPending = true;
     /// <summary>
     /// Gates the countdown only. Timer_Stop and Timer_Start flip it, for example around cutscenes.
     /// </summary>
@@ -287,16 +287,16 @@ public class GameManager : MonoBehaviour
         string minutes = ((int)Timer / 60).ToString();
         string seconds = ((int)Timer % 60).ToString("00");
 
-        // Fires once per expiry: Gameover is cleared here and stays false until extra time is
+        // Fires once per expiry: TimeoutPending is cleared here and stays false until extra time is
         // granted.
-        if (Timer <= 0 && Gameover)
+        if (Timer <= 0 && TimeoutPending)
         {
             timertxt.text = "0:00";
             Timer = 0;
             GameOver();
             // Mutes all audio. Resume, ExtraTimeYes and Loading set the volume back to 1.
             AudioListener.volume = 0;
-            Gameover = false;
+            TimeoutPending = false;
 
         }
         else
@@ -505,11 +505,11 @@ public class GameManager : MonoBehaviour
     public void ExtraTimeYes()
     {
         ExtraTimePanel.gameObject.SetActive(false);
-        // Adds 30 s and re-arms Gameover so the next expiry can fire again.
+        // Adds 30 s and re-arms TimeoutPending so the next expiry can fire again.
         Timer = Timer + 30;
         Time.timeScale = 1;
         AudioListener.volume = 1;
-        Gameover = true;
+        TimeoutPending = true;
     }
 
 
